@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace SharedSources
+{
+	public class Md5Checker
+	{
+		/// <summary>
+		/// Returns 32 lowercase hex characters; a missing or locked file throws to the caller.
+		/// </summary>
+		public static string GetHash(string pathSrc)
+		{
+			var filename = pathSrc;
+			var sb = new StringBuilder();
+			using (var md5 = MD5.Create())
+			{
+				using (var stream = File.OpenRead(filename))
+				{
+					foreach (var b in md5.ComputeHash(stream))
+						sb.Append(b.ToString("x2").ToLower());
+				}
+			}
+
+			return sb.ToString();
+		}
+	}
+}
