@@ -7,7 +7,7 @@ namespace SharedSources
     /// <summary>
     /// Process-wide settings, mostly filled by ReadArgs before the registry helpers use them.
     /// </summary>
-    public class PublicConstants
+    public partial class PublicConstants
     {
         #region Fields
         public static readonly string[] MainParams = new string[] { "HP_x64", "HType", "ETRNL", "Force32", "kvHash", "120pp", "BetaTest" };
@@ -51,61 +51,15 @@ namespace SharedSources
         #endregion
         #region Properties
         public static bool AllUsers { get; set; } = false;
-        public static string Duid { get; set; } = "";
-        public static Builds.Types Build { get; set; }
         public static bool Is120DpiInstall { get; set; } = false;
-        public static string CamVersion { get; set; } = "";
-        public static string ShortName { get; set; } = "";
-        public static string CompanyName { get; set; } = "";
-        public static string ExeName { get; set; } = "";
         public static string ScriptURL { get; set; } = "";
         public static int CurrentLCID { get; set; } = 0;
-        public static string DistribName { get; set; } = "";
-        public static bool Is64BitOperatingSystem { get; set; } = false;
-        public static bool Force32Enabled { get; set; } = false;
-        public static string InstallationFolder { get; set; } = "";
-        public static RegistryKey MainRegistryKey { get; set; }
         public static string SystemFilesFolder { get; set; } = "";
         public static string Logo { get; set; } = "";
         public static bool OpenCAM { get; set; } = false;
         public static bool IsTestBuild { get; set; } = false;
         #endregion
 
-        #region "Constant fields"
-        /// <summary>
-        /// A 32-bit process addresses the WOW6432Node branch by name, and a 64-bit process uses
-        /// SOFTWARE directly.
-        /// </summary>
-        private static string _basicRegKey = System.Environment.Is64BitProcess ? "SOFTWARE" : "SOFTWARE\\WOW6432Node";
-        public static string BasicRegKey
-        {
-            get { return _basicRegKey; }
-            set { _basicRegKey = value; }
-        }
-
-        /// <summary>
-        /// Static initializers run once, in textual order, so _basicRegKey is already set here.
-        /// Later changes to DistribName or BasicRegKey are not reflected, so assign MainRegkey
-        /// after they are known.
-        /// </summary>
-        private static string _mainRegkey = PublicConstants.BasicRegKey + "\\" + PublicConstants.DistribName;
-        public static string MainRegkey
-        {
-            get { return _mainRegkey; }
-            set { _mainRegkey = value; }
-        }
-        
-        /// <summary>
-        /// Fixed at type initialization, like MainRegkey. It follows BasicRegKey's WOW6432Node
-        /// choice.
-        /// </summary>
-        private static string _uninstallRegkey = PublicConstants.BasicRegKey + "\\Microsoft\\Windows\\CurrentVersion\\Uninstall";
-        public static string UninstallRegKey
-        {
-            get { return _uninstallRegkey; }
-            set { _uninstallRegkey = value; }
-        }
-        #endregion
         #region "Static methods"
 
         /// <summary>

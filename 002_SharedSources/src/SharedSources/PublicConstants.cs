@@ -10,11 +10,11 @@ namespace SharedSources
     /// Mutable static settings. Most derived paths and keys are rebuilt on every read, so
     /// LoadManifestParams changes the registry key, install folder and temp paths.
     /// </summary>
-    public class PublicConstants
+    public partial class PublicConstants
     {
         public static int InstallerVers { get; set; } = 14;
 
-        public static string TelbeRaExeFn { get; set; } = "";
+        public static string DornezoCAMExeFn { get; set; } = "";
 
         public static string ContainerName { get; set; } = "private";
 
@@ -52,6 +52,7 @@ namespace SharedSources
         public static readonly string camMutex1 = @"Global/TelbeRa2020_[8C5B4352-015D-4C8B-885D-22EBB81FBFA9]";
         public static readonly string camMutex2 = @"Global\TelbeRa2020_[8C5B4352-015D-4C8B-885D-22EBB81FBFA9]";
         private static string ChangedInstalFolder { get; set; } = "";
+        private static string ChangedDistribName { get; set; } = "";
         public static readonly string[] UNDISABABLE_MODULES = { "kernel", "kerneldeps", "author", "localization" };
 
         public static string Dornezo_ServerApi_URL = "https://www.vendor.example/ServerApi/ApiPublic";
@@ -95,8 +96,14 @@ namespace SharedSources
         {
             get
             {
+                if (!ChangedDistribName.Equals(""))
+                {
+                    return ChangedDistribName;
+                }
+
                 return ShortName + " " + CamVersion;
             }
+            set { ChangedDistribName = value; }
         }
 
         public static string VersionTimeStamp
