@@ -63,8 +63,8 @@ namespace SelreFen.Helpers
             if (PublicConstants.MainRegistryKey != null)
             {
                 Logger.Log("Get TelbeRaExeFn", Logger.LogMessageLevel.Info);
-                PublicConstants.TelbeRaExeFn = PublicConstants.MainRegistryKey.GetValue("ExecuteCommand").ToString();
-                Logger.Log("Get TelbeRaExeFn = " + PublicConstants.TelbeRaExeFn, Logger.LogMessageLevel.Info);
+                PublicConstants.DornezoCAMExeFn = PublicConstants.MainRegistryKey.GetValue("ExecuteCommand").ToString();
+                Logger.Log("Get TelbeRaExeFn = " + PublicConstants.DornezoCAMExeFn, Logger.LogMessageLevel.Info);
             }
 
             Logger.Log("Kill child modules", Logger.LogMessageLevel.Info);

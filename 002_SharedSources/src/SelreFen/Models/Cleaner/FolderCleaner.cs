@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 
 using SharedSources;
-using SharedSources.Models;
 
 namespace SelreFen.Models.Cleaner
 {
