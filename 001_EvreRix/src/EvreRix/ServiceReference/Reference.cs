@@ -740,4 +740,284 @@ namespace EvreRix.ServiceReference {
         }
         #endregion
     }
+    /// <summary>
+    /// The XML namespace of the service's messages and types.
+    /// </summary>
+    internal static class ServiceNamespaces {
+        internal const string Xsd = "http://services/sprutcam/dornezo/com/xsd";
+    }
+    /// <summary>
+    /// The service contract: each operation takes its xxxRequest and returns its xxxResponse.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [global::System.ServiceModel.ServiceContractAttribute(Namespace=ServiceNamespaces.Xsd, ConfigurationName="ServiceReference.DornezoSOAPServicePortType")]
+    public interface DornezoSOAPServicePortType {
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:hello", ReplyAction="urn:helloResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.helloResponse hello(EvreRix.ServiceReference.helloRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:getScSetupLink", ReplyAction="urn:getScSetupLinkResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.getScSetupLinkResponse getScSetupLink(EvreRix.ServiceReference.getScSetupLinkRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:checkLoginSimple", ReplyAction="urn:checkLoginSimpleResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.checkLoginSimpleResponse checkLoginSimple(EvreRix.ServiceReference.checkLoginSimpleRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:registerInstallation", ReplyAction="urn:registerInstallationResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.registerInstallationResponse registerInstallation(EvreRix.ServiceReference.registerInstallationRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:translate", ReplyAction="urn:translateResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.translateResponse translate(EvreRix.ServiceReference.translateRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:isProtocolSupported", ReplyAction="urn:isProtocolSupportedResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.isProtocolSupportedResponse isProtocolSupported(EvreRix.ServiceReference.isProtocolSupportedRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:deleteLink", ReplyAction="urn:deleteLinkResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.deleteLinkResponse deleteLink(EvreRix.ServiceReference.deleteLinkRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:checkLogin", ReplyAction="urn:checkLoginResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.checkLoginResponse checkLogin(EvreRix.ServiceReference.checkLoginRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:sometest", ReplyAction="urn:sometestResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.sometestResponse sometest(EvreRix.ServiceReference.sometestRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:isUpdaterSupported", ReplyAction="urn:isUpdaterSupportedResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.isUpdaterSupportedResponse isUpdaterSupported(EvreRix.ServiceReference.isUpdaterSupportedRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:canUpdate", ReplyAction="urn:canUpdateResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.canUpdateResponse canUpdate(EvreRix.ServiceReference.canUpdateRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:getModuleLink", ReplyAction="urn:getModuleLinkResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.getModuleLinkResponse getModuleLink(EvreRix.ServiceReference.getModuleLinkRequest request);
+        
+        [global::System.ServiceModel.OperationContractAttribute(Action="urn:canIUpdate", ReplyAction="urn:canIUpdateResponse")]
+        [global::System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        EvreRix.ServiceReference.canIUpdateResponse canIUpdate(EvreRix.ServiceReference.canIUpdateRequest request);
+    }
+    /// <remarks/>
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="hello", WrapperNamespace=ServiceNamespaces.Xsd, IsWrapped=true)]
+    public class helloRequest {
+        #region
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=0)]
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string name;
+        #endregion
+        public helloRequest() {
+        }
+        public helloRequest(
+                    string name) :
+                    this() {
+            this.name = name;
+        }
+    }
+    /// <remarks/>
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="helloResponse", WrapperNamespace=ServiceNamespaces.Xsd, IsWrapped=true)]
+    public class helloResponse {
+        #region
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=0)]
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string @return;
+        #endregion
+        public helloResponse() {
+        }
+        public helloResponse(
+                    string @return) :
+                    this() {
+            this.@return = @return;
+        }
+    }
+    /// <remarks/>
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="getScSetupLink", WrapperNamespace=ServiceNamespaces.Xsd, IsWrapped=true)]
+    public class getScSetupLinkRequest {
+        #region
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=0)]
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string version;
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=1)]
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string filename;
+        #endregion
+        public getScSetupLinkRequest() {
+        }
+        public getScSetupLinkRequest(
+                    string version, 
+                    string filename) :
+                    this() {
+            this.version = version;
+            this.filename = filename;
+        }
+    }
+    /// <remarks/>
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="getScSetupLinkResponse", WrapperNamespace=ServiceNamespaces.Xsd, IsWrapped=true)]
+    public class getScSetupLinkResponse {
+        #region
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=0)]
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string @return;
+        #endregion
+        public getScSetupLinkResponse() {
+        }
+        public getScSetupLinkResponse(
+                    string @return) :
+                    this() {
+            this.@return = @return;
+        }
+    }
+    /// <remarks/>
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="checkLoginSimple", WrapperNamespace=ServiceNamespaces.Xsd, IsWrapped=true)]
+    public class checkLoginSimpleRequest {
+        #region
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=0)]
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string login;
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=1)]
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string pass;
+        #endregion
+        public checkLoginSimpleRequest() {
+        }
+        public checkLoginSimpleRequest(
+                    string login, 
+                    string pass) :
+                    this() {
+            this.login = login;
+            this.pass = pass;
+        }
+    }
+    /// <remarks/>
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="checkLoginSimpleResponse", WrapperNamespace=ServiceNamespaces.Xsd, IsWrapped=true)]
+    public class checkLoginSimpleResponse {
+        #region
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=0)]
+        public bool @return;
+        #endregion
+        public checkLoginSimpleResponse() {
+        }
+        public checkLoginSimpleResponse(
+                    bool @return) :
+                    this() {
+            this.@return = @return;
+        }
+    }
+    /// <remarks/>
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+    [global::System.ServiceModel.MessageContractAttribute(WrapperName="registerInstallation", WrapperNamespace=ServiceNamespaces.Xsd, IsWrapped=true)]
+    public class registerInstallationRequest {
+        #region
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=0)]
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public ProductInfo pi;
+        [global::System.ServiceModel.MessageBodyMemberAttribute(Namespace=ServiceNamespaces.Xsd, Order=1)]
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public ClientInfo ci;
+        #endregion
+        public registerInstallationRequest() {
+        }
+        public registerInstallationRequest(
+                    ProductInfo pi, 
+                    ClientInfo ci) :
+                    this() {
+            this.pi = pi;
+            this.ci = ci;
+        }
+    }
+    /// <summary>
+    /// One file of the vendor's cloud: dealer, module folder, status and file name, in a container and a versions folder.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.0.0")]
+    [global::System.SerializableAttribute()]
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.Xml.Serialization.XmlTypeAttribute(Namespace=ServiceNamespaces.Xsd)]
+    public class InstallationModule {
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string architecture { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string container { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string versionsFolder { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string version { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string timestamp { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string status { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string moduleName { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string fileName { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string dealerId { get; set; }
+    }
+    /// <summary>
+    /// Who is asking; sent with every link request.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.0.0")]
+    [global::System.SerializableAttribute()]
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.Xml.Serialization.XmlTypeAttribute(Namespace=ServiceNamespaces.Xsd)]
+    public class ClientInfo {
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string clientType { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string id { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string myLanguage { get; set; }
+    }
+    /// <summary>
+    /// The structured login of checkLogin; the installer signs in through the server API instead.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.0.0")]
+    [global::System.SerializableAttribute()]
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.Xml.Serialization.XmlTypeAttribute(Namespace=ServiceNamespaces.Xsd)]
+    public class LoginInfo {
+    }
+    /// <summary>
+    /// The installed product, as registerInstallation records it.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.0.0")]
+    [global::System.SerializableAttribute()]
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.Xml.Serialization.XmlTypeAttribute(Namespace=ServiceNamespaces.Xsd)]
+    public class ProductInfo {
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string productName { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string version { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string build { get; set; }
+        [global::System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string dealerId { get; set; }
+    }
 }
