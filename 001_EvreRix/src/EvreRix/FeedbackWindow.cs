@@ -1,12 +1,9 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using EvreRix.Helpers;
-using Newtonsoft.Json;
 using SharedSources;
 
 namespace EvreRix
@@ -56,18 +53,14 @@ namespace EvreRix
                 try
                 {
                     string log = File.Exists(PublicConstants.LogFn) ? File.ReadAllText(PublicConstants.LogFn) : "";
-                    using (CustomWebClient client = new CustomWebClient { Timeout = TimeSpan.FromSeconds(30), Encoding = Encoding.UTF8 })
+                    CustomWebClient.PostToServerApi(new
                     {
-                        client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                        client.UploadString(PublicConstants.Dornezo_ServerApi_URL, JsonConvert.SerializeObject(new
-                        {
-                            action = "feedback",
-                            name = App.SignResponse == null ? "" : App.SignResponse.name,
-                            product = PublicConstants.DistribName,
-                            message = text,
-                            log
-                        }));
-                    }
+                        action = "feedback",
+                        name = App.SignResponse == null ? "" : App.SignResponse.name,
+                        product = PublicConstants.DistribName,
+                        message = text,
+                        log
+                    });
                 }
                 catch (Exception ex)
                 {

@@ -1,5 +1,8 @@
 using System;
 using System.Net;
+using System.Text;
+using Newtonsoft.Json;
+using SharedSources;
 
 namespace EvreRix.Helpers
 {
@@ -15,6 +18,18 @@ namespace EvreRix.Helpers
             WebRequest request = base.GetWebRequest(address);
             request.Timeout = (int)Timeout.TotalMilliseconds;
             return request;
+        }
+
+        /// <summary>
+        /// Posts the body as JSON to the vendor's server API and returns its answer.
+        /// </summary>
+        public static string PostToServerApi(object body)
+        {
+            using (CustomWebClient client = new CustomWebClient { Timeout = TimeSpan.FromSeconds(30), Encoding = Encoding.UTF8 })
+            {
+                client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                return client.UploadString(PublicConstants.Dornezo_ServerApi_URL, JsonConvert.SerializeObject(body));
+            }
         }
     }
 }

@@ -13,9 +13,11 @@ namespace EvreRix.Helpers
     public class INIFile
     {
         public readonly Dictionary<string, Dictionary<string, string>> _sections = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+        private readonly string path;
 
         public INIFile(string path)
         {
+            this.path = path;
             Encoding encoding;
             Dictionary<string, string> section = null;
 
@@ -62,7 +64,7 @@ namespace EvreRix.Helpers
         /// </summary>
         public string[] GetPrivateProfileString(string section, string key, string defaultValue, string file)
         {
-            INIFile ini = new INIFile(file);
+            INIFile ini = file == path ? this : new INIFile(file);
 
             if (key == null)
             {

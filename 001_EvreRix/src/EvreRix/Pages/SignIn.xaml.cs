@@ -6,8 +6,6 @@ namespace EvreRix.Pages
     using SharedSources;
     using System;
     using System.IO;
-    using System.Net;
-    using System.Text;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Documents;
@@ -59,29 +57,24 @@ namespace EvreRix.Pages
                     password = this.passwordBox.Password;
                 }));
 
-                using (CustomWebClient client = new CustomWebClient { Timeout = TimeSpan.FromSeconds(30), Encoding = Encoding.UTF8 })
+                string answer = CustomWebClient.PostToServerApi(new
                 {
-                    client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                    string answer = client.UploadString(PublicConstants.Dornezo_ServerApi_URL, JsonConvert.SerializeObject(new
-                    {
-                        action = "signIn",
-                        login,
-                        password,
-                        duid = PublicConstants.Duid
-                    }));
-                    SignResponse response = JsonConvert.DeserializeObject<SignResponse>(answer);
+                    action = "signIn",
+                    login,
+                    password,
+                    duid = PublicConstants.Duid
+                });
+                SignResponse response = JsonConvert.DeserializeObject<SignResponse>(answer);
 
-                    if (response == null || !response.success)
-                    {
-                        Logger.Log("Sign-in refused for " + login, Logger.LogMessageLevel.Warning);
-                        App.MainAppWindow.ShowErrorInForm("MsgSignInFailed");
-                        App.MainAppWindow.SetEnabledNextButton(true);
-                        return;
-                    }
-
-                    App.SignResponse = response;
+                if (response == null || !response.success)
+                {
+                    Logger.Log("Sign-in refused for " + login, Logger.LogMessageLevel.Warning);
+                    App.MainAppWindow.ShowErrorInForm("MsgSignInFailed");
+                    App.MainAppWindow.SetEnabledNextButton(true);
+                    return;
                 }
 
+                App.SignResponse = response;
                 App.MainAppWindow.HideAllButtons();
                 App.MainAppWindow.NavigateToPage(MainWindow.PreparingPage);
             }
