@@ -1,8 +1,10 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using EvreRix.Helpers;
 using EvreRix.Helpers.Modules;
 using Ionic.Zip;
+using SelreFen.Models.Cleaner;
 using SharedSources;
 using Xunit;
 
@@ -96,6 +98,17 @@ namespace EvreRix.Tests
                 Assert.Equal(new[] { "14.0.1", "14.0.2" }, found.Select(m => m.Version));
                 Assert.Equal("1700000000", found[0].TimeStamp);
             }
+        }
+
+        [Fact]
+        public void TheUninstallerWrittenOutIsCurrentAndBothExesCarryTheirReferences()
+        {
+            // Install writes Resources.uninstallerx86/x64 out as uninstaller.exe and starts it alone.
+            Assembly uninstaller = typeof(FolderCleaner).Assembly;
+            Assert.Equal(File.ReadAllBytes(uninstaller.Location), EvreRix.Properties.Resources.uninstallerx86);
+            Assert.Contains("costura.sharedsources.dll.compressed", uninstaller.GetManifestResourceNames());
+            Assert.Contains("costura.localizer.dll.compressed", uninstaller.GetManifestResourceNames());
+            Assert.Contains("costura.dotnetzip.dll.compressed", typeof(SCModifierHelper).Assembly.GetManifestResourceNames());
         }
     }
 }
