@@ -24,6 +24,7 @@ namespace EvreRix.Tests
                 Assert.Equal(RegistryHelper.GetCommandLine(@"C:\Suite"), kernel.CmdLnInst);
                 Assert.EndsWith(" /D=C:\\Suite", kernel.CmdLnInst);
                 Assert.Equal(RegistryHelper.GetUninstallParam(@"C:\Suite"), kernel.CmdLnUninst);
+                Assert.Contains("\"/Version=14\"", kernel.CmdLnUninst);
                 Assert.Equal("14.0.1", kernel.Version);
                 Assert.Equal("1700000000", kernel.Timestamp);
                 Assert.Equal(PublicConstants.InstallationFolder, PublicConstants.MainRegistryKey.GetValue("INSTDIR"));

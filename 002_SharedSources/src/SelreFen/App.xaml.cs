@@ -46,7 +46,7 @@ namespace SelreFen
         {
             Logger.Log("Started Uninstaller", Logger.LogMessageLevel.Info);
             // Without administrator rights this handler neither opens a window nor relaunches
-            // anything.
+            // anything, and the process exits.
             if (IsAdministrator())
             {
                 // Loaded before the arguments are read and before the window is built, since both
@@ -128,6 +128,10 @@ namespace SelreFen
                         }));
                     }
                 }
+            }
+            else
+            {
+                Shutdown();
             }
         }
 

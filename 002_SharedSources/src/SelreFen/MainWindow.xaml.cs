@@ -66,7 +66,7 @@ namespace SelreFen
                 {
                     // The executable named in the registry replaces the manifest one for the
                     // running check.
-                    PublicConstants.DornezoCAMExeFn = PublicConstants.MainRegistryKey.GetValue("ExecuteCommand").ToString();
+                    PublicConstants.DornezoCAMExeFn = PublicConstants.MainRegistryKey.GetValue("ExecuteCommand")?.ToString();
                 }
 
                 Logger.Log("Check for runned WelvaRix", Logger.LogMessageLevel.Info);
@@ -88,8 +88,15 @@ namespace SelreFen
                 // Exit is blocked before the progress grid appears, so closing stays disabled for
                 // the whole removal.
                 ShowUninstallProccessGrid();
-                UninstallHelper.UninstallProcess(true);
-                ShowUninstallCompletedGrid();
+                try
+                {
+                    UninstallHelper.UninstallProcess(true);
+                    ShowUninstallCompletedGrid();
+                }
+                catch (Exception ex)
+                {
+                    App.ExceptErrorDebug(ex);
+                }
                 exitDisabled = false;
             });
         }
@@ -108,7 +115,7 @@ namespace SelreFen
                 {
                     if (PublicConstants.MainRegistryKey != null)
                     {
-                        PublicConstants.DornezoCAMExeFn = PublicConstants.MainRegistryKey.GetValue("ExecuteCommand").ToString();
+                        PublicConstants.DornezoCAMExeFn = PublicConstants.MainRegistryKey.GetValue("ExecuteCommand")?.ToString();
                     }
 
                     Logger.Log("Check for runned WelvaRix", Logger.LogMessageLevel.Info);

@@ -51,7 +51,7 @@ namespace SharedSources
 
                 if (withMask)
                 {
-                    fullPath = Path.GetFullPath(Path.Combine(GetPathByAliasName(name), path.Replace(mask, "").Replace("$(" + name + ")\\", "").Replace("$(" + name + ")", "")));
+                    fullPath = Path.GetFullPath(Path.Combine(GetPathByAliasName(name), path.Substring(0, path.Length - mask.Length).Replace("$(" + name + ")\\", "").Replace("$(" + name + ")", "")));
                     fullPath = fullPath + @"\" + mask;
                 }
                 else

@@ -19,10 +19,9 @@ namespace SharedSources
             string lpFilename);
 
         /// <summary>
-        /// Declared without CharSet, so strings are marshalled as ANSI, unlike the Unicode reader
-        /// above.
+        /// Unicode like the reader above, so the text written is the text read back.
         /// </summary>
-        [DllImport("kernel32")]
+        [DllImport("kernel32", CharSet = CharSet.Unicode)]
         public static extern long WritePrivateProfileString(string section, string key, string val, string filePath);
     }
 }

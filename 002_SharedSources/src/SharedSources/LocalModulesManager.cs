@@ -37,7 +37,7 @@ namespace SharedSources
                 Logger.Log("Dealer id is " + PublicConstants.Duid, Logger.LogMessageLevel.Info);
                 Logger.Log("build is " + PublicConstants.Build, Logger.LogMessageLevel.Info);
 
-                RegistryKey componentsKey = regKey.OpenSubKey("Components");
+                using RegistryKey componentsKey = regKey.OpenSubKey("Components");
 
                 if (componentsKey != null)
                 {

@@ -41,10 +41,22 @@ namespace SharedSources
             foreach (Process p in Process.GetProcessesByName(pname))
             {
                 //если смогли получить путь к модулю процесса и это та же программа
-                if (p.MainModule.FileName.StartsWith(path, StringComparison.InvariantCultureIgnoreCase))
+                try
                 {
-                    result = true;
-                    break;
+                    if (p.MainModule.FileName.StartsWith(path, StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        result = true;
+                        break;
+                    }
+                }
+                catch (Exception)
+                {
+                    // A process whose module cannot be read (another user, elevated, other
+                    // bitness) is not the same program as far as this check can tell.
+                }
+                finally
+                {
+                    p.Dispose();
                 }
             }
 

@@ -124,7 +124,7 @@ namespace SharedSources
                 "\"/UnKey=Remote\" " +
                 "\"/CompanyName=" + PublicConstants.CompanyName + "\" " +
                 "\"/ProductName=" + PublicConstants.ShortName + "\" " +
-                "\"Version=" + PublicConstants.CamVersion + "\" " +
+                "\"/Version=" + PublicConstants.CamVersion + "\" " +
                 "\"/EXEName=" + PublicConstants.ExeName + "\" " +
                 "\"/DealerID=" + PublicConstants.Duid + "\" " +
                 "_?=" + installFolder;
@@ -138,7 +138,8 @@ namespace SharedSources
         {
             try
             {
-                if (Registry.LocalMachine.OpenSubKey(PublicConstants.MainRegkey, true) == null)
+                using RegistryKey mainKey = Registry.LocalMachine.OpenSubKey(PublicConstants.MainRegkey, true);
+                if (mainKey == null)
                 {
                     CreateRegistryMainValue();
                     CreateComponentsKey();
@@ -197,7 +198,7 @@ namespace SharedSources
                     CreateRegistryMainValue();
                     CreateComponentsKey();
                 }
-                RegistryKey rkMod = GetComponentKeyByModule(module);
+                using RegistryKey rkMod = GetComponentKeyByModule(module);
                 rkMod.SetValue("", "1");
                 rkMod.SetValue("CmdLine", GetCommandLine(installFolder));
                 rkMod.SetValue("version", module.Version);
@@ -219,7 +220,7 @@ namespace SharedSources
         {
             try
             {
-                RegistryKey uninstallRKey = GetUninstallKey();
+                using RegistryKey uninstallRKey = GetUninstallKey();
                 uninstallRKey.SetValue("DisplayIcon", PublicConstants.InstallationFolder + "\\uninstaller.exe");
                 uninstallRKey.SetValue("DisplayName", PublicConstants.DistribName);
                 uninstallRKey.SetValue("DisplayVersion", PublicConstants.CamVersion);

@@ -63,7 +63,7 @@ namespace SelreFen.Helpers
             if (PublicConstants.MainRegistryKey != null)
             {
                 Logger.Log("Get TelbeRaExeFn", Logger.LogMessageLevel.Info);
-                PublicConstants.DornezoCAMExeFn = PublicConstants.MainRegistryKey.GetValue("ExecuteCommand").ToString();
+                PublicConstants.DornezoCAMExeFn = PublicConstants.MainRegistryKey.GetValue("ExecuteCommand")?.ToString();
                 Logger.Log("Get TelbeRaExeFn = " + PublicConstants.DornezoCAMExeFn, Logger.LogMessageLevel.Info);
             }
 
