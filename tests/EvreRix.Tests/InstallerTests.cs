@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using EvreRix.Helpers;
 using EvreRix.Helpers.Modules;
 using Ionic.Zip;
@@ -13,7 +14,7 @@ namespace EvreRix.Tests
     public class InstallerTests
     {
         [Fact]
-        public void ModifierExtractsDeletesAndSetsTheLanguage()
+        public async Task ModifierExtractsDeletesAndSetsTheLanguage()
         {
             using (ConstantsScope scope = new ConstantsScope())
             {
@@ -27,26 +28,43 @@ namespace EvreRix.Tests
                 Directory.CreateDirectory(Path.Combine(dir, "out"));
                 Directory.CreateDirectory(Path.Combine(dir, "old"));
                 File.WriteAllText(Path.Combine(dir, "old.txt"), "old");
+                Directory.CreateDirectory(Path.Combine(dir, "kept", "sub"));
+                File.WriteAllText(Path.Combine(dir, "kept", "sub", "data.txt"), "data");
+                Directory.CreateDirectory(Path.Combine(dir, "full", "sub"));
+                File.WriteAllText(Path.Combine(dir, "full", "sub", "data.txt"), "data");
+                // An installer that writes more than a pipe holds must not hang the modifier.
+                File.WriteAllText(Path.Combine(dir, "noisy.exe"), "#!/bin/sh\nhead -c 200000 /dev/zero\n");
+                System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "noisy.exe")).WaitForExit();
                 File.WriteAllText(Path.Combine(dir, "lang.ini"), "[Language]\nlng=Russian\nInplng=rus.lng\n[Defaults]\nMUnits=1\n");
 
                 SCModifierHelper.InitSCModifier(
-                    "[HEADER]\nCompany=Acme\nProduct=Cam\nVersion=14\nLicence=\nExtractFileSections=1\nMoveSections=0\nDeleteSections=1\n" +
+                    "[HEADER]\nCompany=Acme\nProduct=Cam\nVersion=14\nLicence=\nExtractFileSections=2\nMoveSections=0\nDeleteSections=2\n" +
                     "OpenAccessSections=0\nRegisterSections=0\nSetLanguageSection=1\nMakeLicenceSection=0\n" +
                     "[EXTRACTFILESECTION1]\nSourceFile=$(INSTALLDIR)\\pack.zip\nDestinationFolder=$(INSTALLDIR)\\out\n" +
-                    "[DELETESECTION1]\nFilesCount=1\nFile1=" + Path.Combine(dir, "old.txt") + "\nFoldersCount=1\nFolder1=" + Path.Combine(dir, "old") + "\n" +
+                    "[EXTRACTFILESECTION2]\nSourceFile=$(INSTALLDIR)\\noisy.exe\nDestinationFolder=$(INSTALLDIR)\\out\n" +
+                    "[DELETESECTION1]\nFilesCount=1\nFile1=" + Path.Combine(dir, "old.txt") + "\nFoldersCount=2\nFolder1=" + Path.Combine(dir, "old") + "\nFolder2=" + Path.Combine(dir, "kept") + "\n" +
+                    "[DELETESECTION2]\nWithSubFolders=1\nWithNonemptyFolders=1\nFoldersCount=1\nFolder1=" + Path.Combine(dir, "full") + "\n" +
                     "[SETLANGUAGESECTION]\nSourceLanguageFile=$(INSTALLDIR)\\lang.ini\nDornezoCAMdskFile=$(INSTALLDIR)\\cam.dsk\nINPdskFile=$(INSTALLDIR)\\inp.dsk\n");
 
-                Assert.True(SCModifierHelper.StartModify());
+                var modify = Task.Run(() => SCModifierHelper.StartModify());
+                Assert.Same(modify, await Task.WhenAny(modify, Task.Delay(30000)));
+                Assert.True(await modify);
 
                 Assert.Equal("extracted", File.ReadAllText(Path.Combine(dir, "out", "readme.txt")));
                 Assert.False(File.Exists(Path.Combine(dir, "old.txt")));
                 Assert.False(Directory.Exists(Path.Combine(dir, "old")));
+                Assert.True(File.Exists(Path.Combine(dir, "kept", "sub", "data.txt")));
+                Assert.False(Directory.Exists(Path.Combine(dir, "full")));
                 INIFile dsk = new INIFile(Path.Combine(dir, "cam.dsk"));
                 Assert.Equal("Russian", dsk["Files", "Language"]);
                 Assert.Equal("1", dsk["Defaults", "MUnits"]);
                 Assert.Equal("0", dsk["Defaults", "Background"]);
                 Assert.Equal("rus.lng", new INIFile(Path.Combine(dir, "inp.dsk"))["Paths", "Language file"]);
                 Assert.Equal(new byte[] { 0xFF, 0xFE }, File.ReadAllBytes(Path.Combine(dir, "cam.dsk")).Take(2));
+
+                // A header count that is not a number fails the run.
+                SCModifierHelper.InitSCModifier("[HEADER]\nExtractFileSections=x\n");
+                Assert.False(SCModifierHelper.StartModify());
             }
         }
 

@@ -31,14 +31,11 @@ namespace EvreRix
             }
             int result = -1;
             string val = (string)value;
-            switch (val)
+            // The inverse of Convert, so the translated texts are compared.
+            for (int i = 0; i <= 2; i++)
             {
-                case "Standard": result = 0;
-                    break;
-                case "MillRoom": result = 1;
-                    break;
-                case "MillTurn": result = 2;
-                    break;
+                if (val == (string)Convert(i, typeof(string), parameter, culture))
+                    result = i;
             }
 
             return result;

@@ -610,6 +610,7 @@ namespace EvreRix {
 
                 this.Dispatcher.BeginInvoke( new Action( () => {
                     this.errorMessage.Visibility = Visibility.Hidden;
+                    this.feedbackLink.Visibility = Visibility.Visible;
                 } ) );
 
             } catch( Exception exc ) {

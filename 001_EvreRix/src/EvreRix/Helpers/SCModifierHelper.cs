@@ -46,6 +46,7 @@ namespace EvreRix.Helpers
                 {
                     SCModifierIni = new INIFile(tempfile);
                 }
+                File.Delete(tempfile);
             }
             catch (Exception ex)
             {
@@ -79,6 +80,7 @@ namespace EvreRix.Helpers
                     Log("Parameter Licence not found", LogMessageLevel.Info);}
                 license = SCModifierIni[headerSectionName, "Licence"];
 
+                result = true;
                 foreach (Section section in AllSections)
                 {
                     try
@@ -114,7 +116,6 @@ namespace EvreRix.Helpers
                         SharedSources.Logger.Error(ex);
                     }
                 }
-                result = true;
             }
             catch (Exception ex)
             {
@@ -162,7 +163,9 @@ namespace EvreRix.Helpers
                         if (SCModifierIni.DoesParameterExist(sectionName, "Folder" + j))
                         {
                             String directoryName = SCModifierIni[sectionName, "Folder" + j];
-                            if (Directory.Exists(directoryName))
+                            // A folder with subfolders needs WithSubFolders, one holding files needs WithNonemptyFolders.
+                            if (Directory.Exists(directoryName) && (withSubFolders > 0 || Directory.GetDirectories(directoryName).Length == 0) &&
+                                (withNonemptyFolders > 0 || Directory.GetFiles(directoryName, "*", SearchOption.AllDirectories).Length == 0))
                             {
                                 Directory.Delete(directoryName, true);
                             }
@@ -208,12 +211,12 @@ namespace EvreRix.Helpers
                     {
                         DirectoryInfo sourceDirectory = new DirectoryInfo(fullSourceFolderName);
                         DirectoryInfo destDirectory = new DirectoryInfo(fullDestinationFolderName);
-                        destDirectory.SetAccessControl(sourceDirectory.GetAccessControl());
 
                         if (!destDirectory.Exists)
                         {
                             destDirectory.Create(sourceDirectory.GetAccessControl());
                         }
+                        destDirectory.SetAccessControl(sourceDirectory.GetAccessControl());
 
                         if (fileNamesCount > 0)
                         {
@@ -402,7 +405,7 @@ namespace EvreRix.Helpers
                         Directory.Exists(fullDestinationFolderName))
                     {
                         String shortFileName = fullSourceFileName.Substring(fullSourceFileName.LastIndexOf("\\") + 1);
-                        String[] files = Directory.GetFiles(fullSourceFileName.Replace(shortFileName, ""), shortFileName);
+                        String[] files = Directory.GetFiles(fullSourceFileName.Substring(0, fullSourceFileName.Length - shortFileName.Length), shortFileName);
                         foreach (String f in files)
                         {
                             try
@@ -420,6 +423,7 @@ namespace EvreRix.Helpers
                                             proc.StartInfo.UseShellExecute = false;
                                             proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                                             proc.Start();
+                                            proc.StandardOutput.ReadToEnd();
                                             proc.WaitForExit();
                                         }
                                     }
@@ -525,24 +529,24 @@ namespace EvreRix.Helpers
         {
             try
             {
-                SecurityIdentifier everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-                FileSystemAccessRule everyoneFileSystemAccessRule =
-                    new FileSystemAccessRule(everyone, FileSystemRights.FullControl, InheritanceFlags.None, PropagationFlags.NoPropagateInherit, AccessControlType.Allow);
+                SecurityIdentifier users = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
+                FileSystemAccessRule usersFileSystemAccessRule =
+                    new FileSystemAccessRule(users, FileSystemRights.Modify, InheritanceFlags.None, PropagationFlags.NoPropagateInherit, AccessControlType.Allow);
                 DirectoryInfo dirInfo = new DirectoryInfo(path);
                 DirectorySecurity dirSecurity = dirInfo.GetAccessControl(AccessControlSections.Access);
                 bool isAdded;
-                dirSecurity.ModifyAccessRule(AccessControlModification.Set, everyoneFileSystemAccessRule, out isAdded);
+                dirSecurity.ModifyAccessRule(AccessControlModification.Set, usersFileSystemAccessRule, out isAdded);
                 if (false == isAdded)
                 {
-                    Log("Failed to give full-control permission to all users for path " + path, LogMessageLevel.Info);
+                    Log("Failed to give modify permission to all users for path " + path, LogMessageLevel.Info);
                 }
                 FileSystemAccessRule inheritedFileSystemAccessRule =
-                    new FileSystemAccessRule(everyone, FileSystemRights.FullControl, InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit, PropagationFlags.InheritOnly, AccessControlType.Allow);
+                    new FileSystemAccessRule(users, FileSystemRights.Modify, InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit, PropagationFlags.InheritOnly, AccessControlType.Allow);
                 bool isExist;
                 dirSecurity.ModifyAccessRule(AccessControlModification.Add, inheritedFileSystemAccessRule, out isExist);
                 if (false == isExist)
                 {
-                    Log("Failed to give full-control permission inheritance to all users for " + path, LogMessageLevel.Info);
+                    Log("Failed to give modify permission inheritance to all users for " + path, LogMessageLevel.Info);
                 }
                 dirInfo.SetAccessControl(dirSecurity);
             }

@@ -49,7 +49,7 @@ namespace EvreRix.Pages
 
         public bool CreatingOfflineInstallerCanceled;
 
-        private readonly List<RemoteModule> ModulesToInstall = new List<RemoteModule>();
+        private readonly SynchronizedCollection<RemoteModule> ModulesToInstall = new SynchronizedCollection<RemoteModule>();
 
         public static CustomSlider customSlider = new CustomSlider();
 
@@ -234,6 +234,16 @@ namespace EvreRix.Pages
                             Logger.Log("MD5 is valid ");
                             ModulesToInstall.Add(offlineModule);
                         }
+                        else
+                        {
+                            Logger.Log("Skip install module: " + offlineModule.Name);
+                            TotalModulesCountToInstall--;
+                        }
+                    }
+                    else if (offlineModule.NeedInstall)
+                    {
+                        Logger.Log("Skip install module: " + offlineModule.Name);
+                        TotalModulesCountToInstall--;
                     }
                 }
             }
@@ -343,8 +353,16 @@ namespace EvreRix.Pages
                             var done = false;
                             var urls = (targetFiles.Length == 2 && targetFile.Equals(targetFiles[1])) ? curRm.UrlsX64 : curRm.Urls;
                             string url = null;
+                            var attempts = 0;
                             while (!done)
                             {
+                                // Each link gets three tries; then the module is skipped.
+                                if (attempts++ == urls.Count * 3)
+                                {
+                                    Logger.Log("Skip install module: " + curRm.Name);
+                                    TotalModulesCountToInstall--;
+                                    break;
+                                }
                                 foreach (var candidate in urls)
                                 {
                                     if (candidate != url)
@@ -472,6 +490,7 @@ namespace EvreRix.Pages
                                 }
                             }
                         }
+                        wcl.Dispose();
                     }
                 }
                 ChangeDownloadProgress(double.MaxValue);
@@ -479,6 +498,11 @@ namespace EvreRix.Pages
             }
             if (!App.CreationModeEnabled)
             {
+                // The mutexes are held until the modules still queued are installed.
+                while (InstallProcessWorking || (NeedInstallModules && ModulesToInstall.Count > 0))
+                {
+                    Thread.Sleep(100);
+                }
                 try
                 {
                     if (mainMutex != null)
@@ -604,6 +628,20 @@ namespace EvreRix.Pages
                         ChangeInstallProgress(currentMaxInstallProgress);
                         App.TaskBarInfo.ChangeInstallProgress(1.0 * CurInstalledModules * 100.0 / TotalModulesCountToInstall);
                         ModulesToInstall.Remove(remoteModule);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Log("Failed install: " + ex.Message);
+                        ModulesToInstall.Remove(remoteModule);
+                        TotalModulesCountToInstall--;
+                    }
+                    try
+                    {
+                        // A module still downloading may yet be skipped, which completes the install.
+                        while (ModulesToInstall.Count == 0 && CurInstalledModules != TotalModulesCountToInstall && !CancelPressed)
+                        {
+                            Thread.Sleep(100);
+                        }
                         if (CurInstalledModules == TotalModulesCountToInstall)
                         {
                             NeedInstallModules = false;
@@ -652,12 +690,12 @@ namespace EvreRix.Pages
                                 }
                             }
                         }
-                        InstallProcessWorking = false;
                     }
                     catch (Exception ex)
                     {
                         Logger.Log("Failed install: " + ex.Message);
                     }
+                    InstallProcessWorking = false;
                 }
             });
         }
@@ -799,6 +837,8 @@ namespace EvreRix.Pages
 
         public void StartUninstallProcess()
         {
+            // A discard keeps its cancel after the rollback, so no further module is downloaded or installed.
+            var cancelPressed = CancelPressed;
             try
             {
                 App.TaskBarInfo.ShowCompletedInstall();
@@ -835,11 +875,11 @@ namespace EvreRix.Pages
                     Thread.Sleep(1000);
                     App.MainAppWindow.SetEnabledCancelButton(true);
                 }
-                CancelPressed = false;
+                CancelPressed = cancelPressed;
             }
             catch (Exception ex)
             {
-                CancelPressed = false;
+                CancelPressed = cancelPressed;
                 App.ExceptErrorDebug(ex);
             }
         }
@@ -855,6 +895,7 @@ namespace EvreRix.Pages
                 }
                 else if (!App.DornezoCAMInstalled || (App.DornezoCAMInstalled && NeedUninstall))
                 {
+                    NeedInstallModules = false;
                     ShowDiscardChangesGrid();
                     while (InstallProcessWorking)
                     {

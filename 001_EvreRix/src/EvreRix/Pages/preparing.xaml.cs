@@ -27,9 +27,13 @@ namespace EvreRix.Pages
 
             try
             {
-                // The returned Task is not awaited. Exceptions thrown inside it never reach this
-                // catch.
-                this.LoadRemoteModules();
+                // The returned Task is not awaited. An exception thrown inside it is logged and
+                // shown by the continuation, since it never reaches this catch.
+                this.LoadRemoteModules().ContinueWith(task =>
+                {
+                    App.ExceptErrorDebug(task.Exception);
+                    App.MainAppWindow.ShowErrorInForm(Localizer.Properties.Strings.MsgInstallModulesNotFound);
+                }, TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (System.Exception ex)
             {
@@ -107,7 +111,7 @@ namespace EvreRix.Pages
 
                 // The wizard continues if this is an offline install, or if either the remote or
                 // the RC list is non-empty.
-                if (App.OfflineInstall || App.RemoteModules.Count > 0 || App.RCModules.Count > 0)
+                if (App.OfflineInstall || App.RemoteModules?.Count > 0 || App.RCModules.Count > 0)
                 {
                     Logger.Log("Remote or Offline modules found", Logger.LogMessageLevel.Info);
 

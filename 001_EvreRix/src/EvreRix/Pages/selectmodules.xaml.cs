@@ -185,7 +185,8 @@ namespace EvreRix.Pages
         /// <summary>
         /// Index 0 is Typical, 1 is Minimal and 2 is Custom. Typical holds only while every row is
         /// checked, and Minimal only while exactly 4 are checked. Any other count switches to
-        /// Custom. For example, 10 rows with 9 checked gives Custom.
+        /// Custom. For example, 10 rows with 9 checked gives Custom. From Custom, Minimal is chosen
+        /// only when the 4 checked rows are the required modules.
         /// </summary>
         private void CheckIfNeedShowCustomBuild()
         {
@@ -198,12 +199,17 @@ namespace EvreRix.Pages
 
                 int itemsCount = this.modulesData.Items.Count;
                 int currentChecked = 0;
+                int optionalChecked = 0;
 
                 foreach (object obj in this.modulesData.Items)
                 {
                     if (obj is RemoteModule && ((RemoteModule)obj).NeedInstall)
                     {
                         currentChecked++;
+                        if (DisableModuleConverter.CheckCanDisableModule((RemoteModule)obj))
+                        {
+                            optionalChecked++;
+                        }
                     }
                 }
 
@@ -226,7 +232,7 @@ namespace EvreRix.Pages
                         // handler. That handler resets NeedInstall on every row.
                         this.ComboboxInstallType.SelectedIndex = 0;
                     }
-                    else if (currentChecked == 4)
+                    else if (currentChecked == 4 && optionalChecked == 0)
                     {
                         this.ComboboxItemCustomType.Visibility = Visibility.Collapsed;
                         this.ComboboxInstallType.SelectedIndex = 1;

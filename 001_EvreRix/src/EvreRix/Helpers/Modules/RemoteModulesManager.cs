@@ -784,6 +784,8 @@ namespace EvreRix.Helpers.Modules
                                     Directory.CreateDirectory(rcManifestFolder);
                                 }
 
+                                // The first call deleted tempManifest and left its copy, which this call makes again.
+                                File.Move(OfflineInstallerTempFolder + "\\manifest.ini", tempManifest);
                                 App.RCModules = LoadModulesWithX64(tempManifest, Builds.Types.Release_Cadidat);
                             }
 
@@ -845,8 +847,10 @@ namespace EvreRix.Helpers.Modules
                         // The value is appended to root with "/". For example, root
                         // "C:\T\manifests" and value "protocol/m.ini" give
                         // "C:\T\manifests/protocol/m.ini". Path methods accept the mixed
-                        // separators.
-                        var url = root + "/" + file["Modules_" + buildStr, link];
+                        // separators. A direct link gives its path, so "https://host/p/m.ini"
+                        // also gives "C:\T\manifests/p/m.ini".
+                        var value = file["Modules_" + buildStr, link];
+                        var url = root + "/" + (value.Contains("http://") || value.Contains("https://") ? new Uri(value).AbsolutePath.TrimStart('/') : value);
                         var folder = Path.GetDirectoryName(url);
                         var moduleName = link.Replace("_Mirror", "").Replace("_mirror", "");
 
@@ -1179,10 +1183,13 @@ namespace EvreRix.Helpers.Modules
                                     using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
                                     {
                                         // HttpWebResponse.ContentLength is -1 when the server
-                                        // sends no Content-Length header, and that value is added
-                                        // as it is.
-                                        result += resp.ContentLength;
-                                        downloadedSuccess = true;
+                                        // sends no Content-Length header, and the next link is
+                                        // then asked.
+                                        if (resp.ContentLength >= 0)
+                                        {
+                                            result += resp.ContentLength;
+                                            downloadedSuccess = true;
+                                        }
                                         Logger.Log("Got size:" + resp.ContentLength.ToString(), Logger.LogMessageLevel.Info);
                                     }
                                 }
@@ -1229,8 +1236,11 @@ namespace EvreRix.Helpers.Modules
                                     req.Method = "HEAD";
                                     using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
                                     {
-                                        result += resp.ContentLength;
-                                        downloadedSuccess = true;
+                                        if (resp.ContentLength >= 0)
+                                        {
+                                            result += resp.ContentLength;
+                                            downloadedSuccess = true;
+                                        }
                                         Logger.Log("Got size:" + resp.ContentLength.ToString(), Logger.LogMessageLevel.Info);
                                     }
                                 }
