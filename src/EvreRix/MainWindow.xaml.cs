@@ -249,19 +249,19 @@ namespace EvreRix {
                                           NavigationEventArgs e ) {
             try {
 
-                if( e.Content is Page Page ) {
+                if( e.Content is Page page ) {
 
-                    if( Page == null ) {
+                    if( page == null ) {
                         return;
                     }
 
-                    if( Page.GetType() ==
+                    if( page.GetType() ==
                         typeof( InstallFolderSelector ) ) {
                         this.SetButtonNextVisible();
-                    } else if( Page.GetType() ==
+                    } else if( page.GetType() ==
                         typeof( SelectModules ) ) {
                         this.SetButtonInstallVisible();
-                    } else if( Page.GetType() ==
+                    } else if( page.GetType() ==
                         typeof( Install ) ) {
                         this.SetButtonCancelVisible();
                     }

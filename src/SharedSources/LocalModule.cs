@@ -6,7 +6,7 @@ namespace SharedSources
 	{
 		#region Field
 		public string Name { get; set; } = "";
-		public string FilenarmeUninst { get; set; } = "";
+		public string FilenameUninst { get; set; } = "";
 		public string CmdLnInst { get; set; } = "";
 		public string CmdLnUninst { get; set; } = "";
 		public string Timestamp { get; set; } = "";
@@ -27,7 +27,7 @@ namespace SharedSources
 			{
 				CmdLnInst = Convert.ToString(rk.GetValue("CmdLine"));
 				CmdLnUninst = Convert.ToString(rk.GetValue("uninstallParameters"));
-				FilenarmeUninst = Convert.ToString(rk.GetValue("Remote"));
+				FilenameUninst = Convert.ToString(rk.GetValue("Remote"));
 				Timestamp = Convert.ToString(rk.GetValue("timestamp"));
 				Version = Convert.ToString(rk.GetValue("version"));
 				RegistryKey = rk.Name;
@@ -51,7 +51,7 @@ namespace SharedSources
 		{
 			return
 				"name=" + Name + "; " +
-				"filenameUninst=" + FilenarmeUninst + "; " +
+				"filenameUninst=" + FilenameUninst + "; " +
 				"cmdLnInst=" + CmdLnInst + "; " +
 				"CmdLnUninst=" + CmdLnUninst + "; " +
 				"TimeStamp=" + Timestamp + "; " +

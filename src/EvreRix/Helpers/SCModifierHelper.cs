@@ -292,7 +292,7 @@ namespace EvreRix.Helpers
                                 if (!File.Exists(fullSCFile))
                                 {
                                     File.WriteAllText(fullSCFile, "", System.Text.Encoding.Unicode);
-                                    SetFullControlPermissionsToEveryone(fullSCFile);
+                                    SetModifyPermissionsToUsers(fullSCFile);
                                 }
                                 Log("Update DornezoCAMdskFile: " + fullSCFile, LogMessageLevel.Info);
                                 INIFile.IniWriteValue("Files", "Language", language, fullSCFile);
@@ -337,7 +337,7 @@ namespace EvreRix.Helpers
                                 if (!File.Exists(fullINPFile))
                                 {
                                     File.WriteAllText(fullINPFile, "", System.Text.Encoding.Unicode);
-                                    SetFullControlPermissionsToEveryone(fullINPFile);
+                                    SetModifyPermissionsToUsers(fullINPFile);
                                 }
                                 Log("Update INPdskFile: " + fullINPFile, LogMessageLevel.Info);
                                 if (inicfg.DoesParameterExist("Language", "Inplng"))
@@ -364,7 +364,7 @@ namespace EvreRix.Helpers
                 if (!File.Exists(destFile))
                 {
                     File.Create(destFile).Dispose();
-                    SCModifierHelper.SetFullControlPermissionsToEveryone(destFile);
+                    SCModifierHelper.SetModifyPermissionsToUsers(destFile);
                 }
 
                 INIFile iniSource = new INIFile(sourceFile);
@@ -372,9 +372,9 @@ namespace EvreRix.Helpers
 
                 foreach (var section in iniSource._sections.AsEnumerable())
                 {
-                    foreach (var security in section.Value.AsEnumerable())
+                    foreach (var parameter in section.Value.AsEnumerable())
                     {
-                        INIFile.IniWriteValue(section.Key, security.Key, security.Value, destFile);
+                        INIFile.IniWriteValue(section.Key, parameter.Key, parameter.Value, destFile);
                     }
                 }
             }
@@ -435,9 +435,9 @@ namespace EvreRix.Helpers
                                     {
                                         Directory.CreateDirectory(fullDestinationFolderName);
                                     }
-                                    using (ZipFile zip1 = ZipFile.Read(f))
+                                    using (ZipFile zip = ZipFile.Read(f))
                                     {
-                                        zip1.ExtractAll(fullDestinationFolderName, ExtractExistingFileAction.OverwriteSilently);
+                                        zip.ExtractAll(fullDestinationFolderName, ExtractExistingFileAction.OverwriteSilently);
                                     }
                                 }
                             }
@@ -491,7 +491,7 @@ namespace EvreRix.Helpers
                                 continue;
                             }
                             Log("Open access to " + fullFolderName, LogMessageLevel.Info);
-                            SetFullControlPermissionsToEveryone(fullFolderName);
+                            SetModifyPermissionsToUsers(fullFolderName);
                         }
                         catch (Exception e)
                         {
@@ -510,7 +510,7 @@ namespace EvreRix.Helpers
                                 continue;
                             }
                             Log("Open access to " + fullFileName, LogMessageLevel.Info);
-                            SetFullControlPermissionsToEveryone(fullFileName);
+                            SetModifyPermissionsToUsers(fullFileName);
                         }
                         catch (Exception e)
                         {
@@ -525,7 +525,7 @@ namespace EvreRix.Helpers
             }
         }
 
-        public static void SetFullControlPermissionsToEveryone(String path)
+        public static void SetModifyPermissionsToUsers(String path)
         {
             try
             {

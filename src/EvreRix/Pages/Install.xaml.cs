@@ -192,7 +192,7 @@ namespace EvreRix.Pages
                         Directory.CreateDirectory(PublicConstants.InstallationFolder);
                     }
                     FilesDirectoryHelper.CopyFilesRecursively(Directory.GetParent(RemoteModulesManager.OfflineInstallerTempFolder).FullName, PublicConstants.InstallationFolder);
-                    SCModifierHelper.SetFullControlPermissionsToEveryone(PublicConstants.InstallationFolder);
+                    SCModifierHelper.SetModifyPermissionsToUsers(PublicConstants.InstallationFolder);
                 }
             }
             else

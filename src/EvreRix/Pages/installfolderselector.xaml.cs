@@ -35,7 +35,7 @@ namespace EvreRix.Pages
                 // at least one RC module was loaded.
                 this.SelectReleaseCand.Visibility = App.InsideDornezoTechOffice && App.RCModules.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
                 this.SelectCreateShortcut.Visibility = App.CreationModeEnabled ? Visibility.Collapsed : Visibility.Visible;
-                this.DeleteOldsprutCAM.Visibility = App.DornezoCAMInstalled && !App.CreationModeEnabled ? Visibility.Visible : Visibility.Collapsed;
+                this.DeleteOldDornezoCAM.Visibility = App.DornezoCAMInstalled && !App.CreationModeEnabled ? Visibility.Visible : Visibility.Collapsed;
                 this.installFolderLabel.Text = App.CreationModeEnabled ? Localizer.Properties.Strings.TbOfflineVersionBuildFolder : Localizer.Properties.Strings.TbInstallfolder;
 
                 this.requiredSize.Text = FilesDirectoryHelper.GetSizeString(App.RequiredSize);
@@ -45,9 +45,9 @@ namespace EvreRix.Pages
                 this.installFolder.Text = PublicConstants.InstallationFolder;
                 this.SetWarningRequireSizeVisibiliy(!this.CheckFreeSpace());
             }
-            catch (System.Exception ep)
+            catch (System.Exception ex)
             {
-                App.ExceptErrorDebug(ep);
+                App.ExceptErrorDebug(ex);
             }
         }
 
@@ -58,9 +58,9 @@ namespace EvreRix.Pages
                 this.requiredSize.Margin = new Thickness(this.requiredSizeCaption.Margin.Left + ElementSize.GetTextBlockRealWidth(this.requiredSizeCaption) + 20, 
                     this.requiredSize.Margin.Top, this.requiredSize.Margin.Right, this.requiredSize.Margin.Bottom);
             }
-            catch (System.Exception ea)
+            catch (System.Exception ex)
             {
-                App.ExceptErrorDebug(ea);
+                App.ExceptErrorDebug(ex);
             }
         }
 
@@ -113,9 +113,9 @@ namespace EvreRix.Pages
             {
                 return System.IO.Directory.Exists(System.IO.Path.GetPathRoot(PublicConstants.InstallationFolder));
             }
-            catch (System.Exception Ex)
+            catch (System.Exception ex)
             {
-                Logger.Error(Ex);
+                Logger.Error(ex);
                 return false;
             }
         }
@@ -130,9 +130,9 @@ namespace EvreRix.Pages
             {
                 return FilesDirectoryHelper.GetSelectedDiskSizeByPath(PublicConstants.InstallationFolder) > App.RequiredSize;
             }
-            catch (System.Exception Ex)
+            catch (System.Exception ex)
             {
-                Logger.Error(Ex);
+                Logger.Error(ex);
                 return false;
             }
         }
@@ -152,9 +152,9 @@ namespace EvreRix.Pages
 
                 return true;
             }
-            catch (System.Exception Ex)
+            catch (System.Exception ex)
             {
-                Logger.Error(Ex);
+                Logger.Error(ex);
                 return false;
             }
         }
@@ -225,15 +225,15 @@ namespace EvreRix.Pages
             }
         }
 
-        private void DeleteOldsprutCAM_Checked(object sender, RoutedEventArgs e)
+        private void DeleteOldDornezoCAM_Checked(object sender, RoutedEventArgs e)
         {
             // IsChecked is never null here because the checkbox is not three-state.
-            MainWindow.InstallPage.NeedUninstall = this.DeleteOldsprutCAM.IsChecked.Value;
+            MainWindow.InstallPage.NeedUninstall = this.DeleteOldDornezoCAM.IsChecked.Value;
         }
 
-        private void DeleteOldsprutCAM_Unchecked(object sender, RoutedEventArgs e)
+        private void DeleteOldDornezoCAM_Unchecked(object sender, RoutedEventArgs e)
         {
-            MainWindow.InstallPage.NeedUninstall = this.DeleteOldsprutCAM.IsChecked.Value;
+            MainWindow.InstallPage.NeedUninstall = this.DeleteOldDornezoCAM.IsChecked.Value;
         }
 
         private void SelectReleaseCand_Unchecked(object sender, RoutedEventArgs e)

@@ -82,7 +82,7 @@ namespace SelreFen.Helpers
                 {
                     ProcessStartInfo info = new ProcessStartInfo
                     {
-                        FileName = lm.FilenarmeUninst
+                        FileName = lm.FilenameUninst
                     };
 
                     string dir = "";
@@ -91,7 +91,7 @@ namespace SelreFen.Helpers
                     {
                         // If the path cannot be parsed, dir stays empty and the uninstaller gets
                         // "_?=" with no value.
-                        dir = Path.GetDirectoryName(lm.FilenarmeUninst);
+                        dir = Path.GetDirectoryName(lm.FilenameUninst);
                     }
                     catch (Exception)
                     {

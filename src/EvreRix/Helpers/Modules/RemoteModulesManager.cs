@@ -377,12 +377,12 @@ namespace EvreRix.Helpers.Modules
                             if (File.Exists(moduleFileName))
                             {
                                 INIFile moduleFile = new INIFile(moduleFileName);
-                                string moduleName = "Module";
+                                string sectionName = "Module";
                                 // On a 64-bit OS without Force32, the Module64 section is still
                                 // chosen here.
                                 if (PublicConstants.Is64BitOperatingSystem && !PublicConstants.Force32Enabled)
                                 {
-                                    moduleName += "64";
+                                    sectionName += "64";
                                     Logger.Log("x64 mode", Logger.LogMessageLevel.Info);
                                 }
 
@@ -394,21 +394,21 @@ namespace EvreRix.Helpers.Modules
                                 // unlike the online reader's moduleName + ".exe".
                                 remoteModule = new RemoteModule
                                 {
-                                    Filename = Directory.GetCurrentDirectory() + "\\modules\\" + moduleFile[moduleName, "File_Mirror"].Replace("/", "\\"),
+                                    Filename = Directory.GetCurrentDirectory() + "\\modules\\" + moduleFile[sectionName, "File_Mirror"].Replace("/", "\\"),
                                     Name = fn
                                 };
 
-                                remoteModule.Urls.Add(moduleFile[moduleName, "File"]);
-                                remoteModule.Urls.Add(moduleFile[moduleName, "File_Mirror"]);
-                                Logger.Log("URL " + moduleFile[moduleName, "File"], Logger.LogMessageLevel.Info);
-                                Logger.Log("URL " + moduleFile[moduleName, "File_Mirror"], Logger.LogMessageLevel.Info);
+                                remoteModule.Urls.Add(moduleFile[sectionName, "File"]);
+                                remoteModule.Urls.Add(moduleFile[sectionName, "File_Mirror"]);
+                                Logger.Log("URL " + moduleFile[sectionName, "File"], Logger.LogMessageLevel.Info);
+                                Logger.Log("URL " + moduleFile[sectionName, "File_Mirror"], Logger.LogMessageLevel.Info);
 
                                 remoteModule.Version = moduleFile["Version", "SVN"];
                                 Logger.Log("Version is " + remoteModule.Version, Logger.LogMessageLevel.Info);
 
-                                if (moduleFile.DoesParameterExist(moduleName, "MD5"))
+                                if (moduleFile.DoesParameterExist(sectionName, "MD5"))
                                 {
-                                    remoteModule.Md5 = moduleFile[moduleName, "MD5"];
+                                    remoteModule.Md5 = moduleFile[sectionName, "MD5"];
                                 }
                                 else
                                 {
@@ -417,11 +417,11 @@ namespace EvreRix.Helpers.Modules
                                 Logger.Log("md5 is " + remoteModule.Md5, Logger.LogMessageLevel.Info);
 
                                 //Получаем размер файла модуля
-                                if (moduleFile.DoesParameterExist(moduleName, "Size"))
+                                if (moduleFile.DoesParameterExist(sectionName, "Size"))
                                 {
                                     try
                                     {
-                                        remoteModule.Size = long.Parse(moduleFile[moduleName, "Size"]);
+                                        remoteModule.Size = long.Parse(moduleFile[sectionName, "Size"]);
                                     }
                                     catch (Exception e)
                                     {
@@ -843,21 +843,21 @@ namespace EvreRix.Helpers.Modules
                     //Это ссылка на локальный модуль
                     if (link.ToLower().Contains("_mirror"))
                     {
-                        string modulefullpath = null;
+                        string downloadLink = null;
                         // The value is appended to root with "/". For example, root
                         // "C:\T\manifests" and value "protocol/m.ini" give
                         // "C:\T\manifests/protocol/m.ini". Path methods accept the mixed
                         // separators. A direct link gives its path, so "https://host/p/m.ini"
                         // also gives "C:\T\manifests/p/m.ini".
                         var value = file["Modules_" + buildStr, link];
-                        var url = root + "/" + (value.Contains("http://") || value.Contains("https://") ? new Uri(value).AbsolutePath.TrimStart('/') : value);
-                        var folder = Path.GetDirectoryName(url);
+                        var moduleFileName = root + "/" + (value.Contains("http://") || value.Contains("https://") ? new Uri(value).AbsolutePath.TrimStart('/') : value);
+                        var folder = Path.GetDirectoryName(moduleFileName);
                         var moduleName = link.Replace("_Mirror", "").Replace("_mirror", "");
 
                         // A value that resolves outside root after normalisation, such as
                         // "../x.ini", is skipped before any folder is created or any file is
                         // written.
-                        if (!IsPathInsideFolder(url, root))
+                        if (!IsPathInsideFolder(moduleFileName, root))
                         {
                             Logger.Log("Skip " + moduleName + ", path is outside " + root, Logger.LogMessageLevel.Info);
                             continue;
@@ -869,8 +869,8 @@ namespace EvreRix.Helpers.Modules
                         }
 
 
-                        // The same raw value used in url, read again to choose between a direct
-                        // download and a cloud path.
+                        // The same raw value used in moduleFileName, read again to choose between a
+                        // direct download and a cloud path.
                         var splitlink = file["Modules_" + buildStr, link];
                         if (splitlink == null || splitlink.Trim().Length == 0)
                             continue;
@@ -884,9 +884,9 @@ namespace EvreRix.Helpers.Modules
                                 try
                                 {
                                     CustomWebClient client = new CustomWebClient();
-                                    Logger.Log("Downloading " + splitlink + " to " + url, Logger.LogMessageLevel.Info);
+                                    Logger.Log("Downloading " + splitlink + " to " + moduleFileName, Logger.LogMessageLevel.Info);
                                     client.Timeout = new TimeSpan(0, 0, 5); //Устанавливаем только Connect TimeOut=5 сек, Read TimeOut можно на инет с 56к ждать бесконечно
-                                    client.DownloadFile(splitlink, url);
+                                    client.DownloadFile(splitlink, moduleFileName);
                                 }
                                 catch (Exception e)
                                 {
@@ -915,14 +915,14 @@ namespace EvreRix.Helpers.Modules
                                     Logger.Log("Request temp link from cloud " + installer.moduleName + " " + installer.fileName, Logger.LogMessageLevel.Info);
                                     // Kept so the finally block can release the temporary link
                                     // whatever happened to the download.
-                                    modulefullpath = DornezoSoapService.getModuleLink(installer, ClientInfo);
-                                    Logger.Log("Got temp link " + modulefullpath, Logger.LogMessageLevel.Info);
-                                    if (modulefullpath != null && modulefullpath.Length > 0)
+                                    downloadLink = DornezoSoapService.getModuleLink(installer, ClientInfo);
+                                    Logger.Log("Got temp link " + downloadLink, Logger.LogMessageLevel.Info);
+                                    if (downloadLink != null && downloadLink.Length > 0)
                                     {
                                         CustomWebClient client = new CustomWebClient();
-                                        Logger.Log("Downloading " + modulefullpath + " to " + url, Logger.LogMessageLevel.Info);
+                                        Logger.Log("Downloading " + downloadLink + " to " + moduleFileName, Logger.LogMessageLevel.Info);
                                         client.Timeout = new TimeSpan(0, 0, 5); //Устанавливаем только Connect TimeOut=5 сек, Read TimeOut можно на инет с 56к ждать бесконечно
-                                        client.DownloadFile(modulefullpath, url);
+                                        client.DownloadFile(downloadLink, moduleFileName);
                                     }
                                 }
                                 catch (Exception e)
@@ -934,13 +934,13 @@ namespace EvreRix.Helpers.Modules
                         finally
                         {
                             //Данные манифеста для модуля
-                            Logger.Log("Reading " + url, Logger.LogMessageLevel.Info);
-                            if (File.Exists(url))
+                            Logger.Log("Reading " + moduleFileName, Logger.LogMessageLevel.Info);
+                            if (File.Exists(moduleFileName))
                             {
                                 try
                                 {
-                                    Logger.Log("Found " + url, Logger.LogMessageLevel.Info);
-                                    INIFile moduleFile = new INIFile(url);
+                                    Logger.Log("Found " + moduleFileName, Logger.LogMessageLevel.Info);
+                                    INIFile moduleFile = new INIFile(moduleFileName);
                                     RemoteModule remoteModule = new RemoteModule();
 
                                     string sectionName = "Module";
@@ -1080,10 +1080,10 @@ namespace EvreRix.Helpers.Modules
                             }
 
                             // Released whether or not the download or the parse succeeded.
-                            if (modulefullpath != null)
+                            if (downloadLink != null)
                             {
-                                Logger.Log("Delete temp link " + modulefullpath, Logger.LogMessageLevel.Info);
-                                DornezoSoapService.deleteLink(modulefullpath, ClientInfo);
+                                Logger.Log("Delete temp link " + downloadLink, Logger.LogMessageLevel.Info);
+                                DornezoSoapService.deleteLink(downloadLink, ClientInfo);
                             }
                         }
 
@@ -1115,7 +1115,7 @@ namespace EvreRix.Helpers.Modules
 
             // Only modules with NeedInstall are counted. The others keep their current
             // DownloadSize. Sizes come from HEAD requests, not the manifest Size values.
-            long PackSizeWithoutDevelopmentModules = 0;
+            long totalBytes = 0;
             foreach (RemoteModule module in remoteModules)
             {
                 long currentModuleSize = 0;
@@ -1135,12 +1135,12 @@ namespace EvreRix.Helpers.Modules
 
                     // Overwritten with this run's sum.
                     module.DownloadSize = currentModuleSize;
-                    PackSizeWithoutDevelopmentModules += currentModuleSize;
+                    totalBytes += currentModuleSize;
 
                 }
             }
 
-            return PackSizeWithoutDevelopmentModules;
+            return totalBytes;
         }
 
         private static long GetModuleDownloadSizeFromUrls(List<string> urls, ref bool downloadedSuccess)

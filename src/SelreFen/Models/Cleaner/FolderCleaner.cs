@@ -82,7 +82,7 @@ namespace SelreFen.Models.Cleaner
             // Many listed targets end in these extensions, for example stNLC.ini,
             // UpdaterSettings.ini, MachinesCache.bin and the .cfg and .dsk files, so by default
             // they survive.
-            List<string> ignored_exts_cash = new List<string>()
+            List<string> ignored_exts = new List<string>()
             {
                 ".ini",
                 ".dsk",
@@ -103,7 +103,7 @@ namespace SelreFen.Models.Cleaner
             else if (EnabledUserDataCleaning)
                 return true;
             
-            foreach (var ignored_ext in ignored_exts_cash)
+            foreach (var ignored_ext in ignored_exts)
             {
                 // The lowercased path is compared, so "Settings.INI" is kept as well.
                 if (file.ToLower().EndsWith(ignored_ext))
@@ -119,7 +119,7 @@ namespace SelreFen.Models.Cleaner
             mainFoldersToCleaning = new List<string>();
             // Stays empty when the registry key or the INSTDIR value is absent. The empty root is
             // still added and skipped later.
-            string defalutsettings = "";
+            string installDir = "";
             string programdata = AliasesHelper.INSTANCE.GetPathByAliasName("PROGRAM_COMMON_APPDATA");
             string appdata = AliasesHelper.INSTANCE.GetPathByAliasName("PROGRAM_APPDATA");
             string programlinks = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu), "Programs", PublicConstants.DistribName);
@@ -128,12 +128,12 @@ namespace SelreFen.Models.Cleaner
                 var instd_key = PublicConstants.MainRegistryKey.GetValue("INSTDIR");
                 if (instd_key != null)
                 {
-                    defalutsettings = instd_key.ToString();
+                    installDir = instd_key.ToString();
                 }
             }
             // The root order is install folder, common app data, Start menu folder, then user app
             // data, and cleaning follows it.
-            mainFoldersToCleaning.Add(defalutsettings);
+            mainFoldersToCleaning.Add(installDir);
             mainFoldersToCleaning.Add(programdata);
             mainFoldersToCleaning.Add(programlinks);
             mainFoldersToCleaning.Add(appdata);
@@ -141,20 +141,20 @@ namespace SelreFen.Models.Cleaner
             List<string> filesToDel = new List<string>();
 
             // Each group of targets is added only when its root exists.
-            if (defalutsettings.Length > 0 && Directory.Exists(defalutsettings))
+            if (installDir.Length > 0 && Directory.Exists(installDir))
             {
                 // The trailing backslash lets file names be appended directly, for example
                 // "...\Uninstallers\Remote\install.log".
-                string uninstDir = defalutsettings + "\\Uninstallers\\Remote\\";
+                string uninstDir = installDir + "\\Uninstallers\\Remote\\";
                 filesToDel.Add(uninstDir + "install.log");
                 filesToDel.Add(uninstDir + "*.exe");
 
-                filesToDel.Add(defalutsettings + "\\install.log");
-                filesToDel.Add(defalutsettings + "\\stNLC.ini");
-                filesToDel.Add(defalutsettings + "\\sname.dll");
+                filesToDel.Add(installDir + "\\install.log");
+                filesToDel.Add(installDir + "\\stNLC.ini");
+                filesToDel.Add(installDir + "\\sname.dll");
                 // The installed uninstaller.exe is deleted here, which is why removal runs from
                 // the temp copy.
-                filesToDel.Add(defalutsettings + "\\uninstaller.exe");
+                filesToDel.Add(installDir + "\\uninstaller.exe");
             }
 
             if (programdata != null && programdata.Length > 0 && Directory.Exists(programdata))
