@@ -168,12 +168,12 @@ namespace SelreFen
                 try
                 {
                     string arg1 = arg.ToLower(); 
-                    if (arg1.ToLower().Equals("/s"))//пользователь выбрал YES
+                    if (arg1.Equals("/s"))//пользователь выбрал YES
                     {
                         App.SilentMode = true;
                         Logger.Log("Check silent: true", Logger.LogMessageLevel.Info);
                     }
-                    else if (arg1.ToLower().Equals("/enablewarnings"))
+                    else if (arg1.Equals("/enablewarnings"))
                     {
                         App.ShowWarnings = true;
                         Logger.Log("finded param enablewarnings", Logger.LogMessageLevel.Info);

@@ -78,7 +78,7 @@ namespace SharedSources
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
             }
 
             return local_packages;

@@ -12,19 +12,18 @@ namespace SharedSources
         /// </summary>
         public static string GetHash(string pathSrc)
         {
-            string filename = pathSrc;
-            StringBuilder sbCrcTest = new StringBuilder();
+            StringBuilder hash = new StringBuilder();
 
             using (var md5 = MD5.Create())
             {
-                using (var stream = File.OpenRead(filename))
+                using (var stream = File.OpenRead(pathSrc))
                 {
                     foreach (byte b in md5.ComputeHash(stream))
-                        sbCrcTest.Append(b.ToString("x2").ToLower());
+                        hash.Append(b.ToString("x2"));
                 }
             }
 
-            return sbCrcTest.ToString();
+            return hash.ToString();
         }
     }
 }

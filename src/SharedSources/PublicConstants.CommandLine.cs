@@ -129,7 +129,7 @@ namespace SharedSources
                             // Decoding only checks the value. Malformed base64 throws
                             // FormatException and aborts the remaining arguments, and the raw
                             // string is what gets stored.
-                            byte[] out_byte = System.Convert.FromBase64String(lg);
+                            System.Convert.FromBase64String(lg);
                             PublicConstants.Logo = lg;
                         }
                         else if (Environment.GetCommandLineArgs()[i].ToLower().StartsWith("/distribname="))

@@ -275,7 +275,7 @@ namespace EvreRix.Pages
                             var percent = 0.0;
                             if (allBytesToDownload > 0)
                             {
-                                percent = 1.0 * curBytesDownloaded * 100.0 / allBytesToDownload;
+                                percent = curBytesDownloaded * 100.0 / allBytesToDownload;
                                 if (percent > 100.0)
                                 {
                                     percent = 100.0;
@@ -562,7 +562,7 @@ namespace EvreRix.Pages
             {
                 Dispatcher.BeginInvoke(new Action(delegate
                 {
-                    installingPBar.Maximum = 1.0 * App.RequiredSize / 1000.0;
+                    installingPBar.Maximum = App.RequiredSize / 1000.0;
                 }));
             }
             var currentMaxInstallProgress = 0.0;
@@ -601,8 +601,8 @@ namespace EvreRix.Pages
                         Logger.Log("Execute " + processStartInfo.FileName);
                         Logger.Log("Args " + processStartInfo.Arguments);
                         process.Start();
-                        currentMaxInstallProgress += 1.0 * remoteModule.Size / 1000.0;
-                        var progressStep = 1.0 * remoteModule.Size / 60000.0;
+                        currentMaxInstallProgress += remoteModule.Size / 1000.0;
+                        var progressStep = remoteModule.Size / 60000.0;
                         var elapsed = 0;
                         while (!finished)
                         {
@@ -626,7 +626,7 @@ namespace EvreRix.Pages
                         CurInstalledModules++;
                         currentInstallProgress = currentMaxInstallProgress;
                         ChangeInstallProgress(currentMaxInstallProgress);
-                        App.TaskBarInfo.ChangeInstallProgress(1.0 * CurInstalledModules * 100.0 / TotalModulesCountToInstall);
+                        App.TaskBarInfo.ChangeInstallProgress(CurInstalledModules * 100.0 / TotalModulesCountToInstall);
                         ModulesToInstall.Remove(remoteModule);
                     }
                     catch (Exception ex)
@@ -972,7 +972,7 @@ namespace EvreRix.Pages
                 {
                     return;
                 }
-                var index = customSlider.Slides.FindIndex((Slide s) => s.Equals((Slide)dataContext));
+                var index = customSlider.Slides.FindIndex(s => s.Equals(dataContext));
                 if (index >= 0)
                 {
                     customSlider.StopTimer();

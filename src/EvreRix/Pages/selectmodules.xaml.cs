@@ -220,8 +220,8 @@ namespace EvreRix.Pages
                 }
                 else if (this.ComboboxInstallType.SelectedIndex == 1)
                 {
-                    this.ComboboxItemCustomType.Visibility = currentChecked != 4 ? Visibility.Visible : Visibility.Collapsed;
-                    this.ComboboxInstallType.SelectedIndex = currentChecked != 4 ? 2 : 1;
+                    this.ComboboxItemCustomType.Visibility = currentChecked != PublicConstants.UNDISABABLE_MODULES.Length ? Visibility.Visible : Visibility.Collapsed;
+                    this.ComboboxInstallType.SelectedIndex = currentChecked != PublicConstants.UNDISABABLE_MODULES.Length ? 2 : 1;
                 }
                 else
                 {
@@ -232,7 +232,7 @@ namespace EvreRix.Pages
                         // handler. That handler resets NeedInstall on every row.
                         this.ComboboxInstallType.SelectedIndex = 0;
                     }
-                    else if (currentChecked == 4 && optionalChecked == 0)
+                    else if (currentChecked == PublicConstants.UNDISABABLE_MODULES.Length && optionalChecked == 0)
                     {
                         this.ComboboxItemCustomType.Visibility = Visibility.Collapsed;
                         this.ComboboxInstallType.SelectedIndex = 1;

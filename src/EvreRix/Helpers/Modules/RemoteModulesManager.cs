@@ -351,7 +351,6 @@ namespace EvreRix.Helpers.Modules
             // modules\ in the current directory. Any exception ends the scan and returns what was
             // collected so far.
             List<RemoteModule> remoteModules = new List<RemoteModule>();
-            remoteModules.Clear();
 
             try
             {
@@ -682,7 +681,7 @@ namespace EvreRix.Helpers.Modules
 
 
         /// <summary>
-        /// Для п.1.313
+        /// The dealer's module list with its x64 files, for building an offline installer.
         /// </summary>
         /// <param name="duid"></param>
         /// <param name="build"></param>
@@ -785,7 +784,7 @@ namespace EvreRix.Helpers.Modules
                                 }
 
                                 // The first call deleted tempManifest and left its copy, which this call makes again.
-                                File.Move(OfflineInstallerTempFolder + "\\manifest.ini", tempManifest);
+                                File.Move(OfflineInstallerTempFolder + "\\" + PublicConstants.MainManifestsName, tempManifest);
                                 App.RCModules = LoadModulesWithX64(tempManifest, Builds.Types.Release_Cadidat);
                             }
 
@@ -830,7 +829,7 @@ namespace EvreRix.Helpers.Modules
             // File.Copy does not overwrite: it throws if manifest.ini is already in that folder.
             // It also throws for a missing mainManifestFn before the File.Exists check below.
             // Neither exception is caught in this method.
-            File.Copy(mainManifestFn, OfflineInstallerTempFolder + "\\manifest.ini");
+            File.Copy(mainManifestFn, OfflineInstallerTempFolder + "\\" + PublicConstants.MainManifestsName);
 
             if (File.Exists(mainManifestFn))
             {
